@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GrenadText : MonoBehaviour
+{
+    [HideInInspector]
+    public int grenadGui;
+
+    [Tooltip("Color of GUIText.")]
+    public Color textColor;
+
+    [HideInInspector]
+    public Text uiTextComponent;
+
+    [HideInInspector]
+    public bool showMags = true;
+
+    private int oldAmmo = -512;
+
+    void OnEnable()
+    {
+        uiTextComponent = GetComponent<Text>();
+
+        // Sentinel so the first Update after enabling normally rewrites the label.
+        oldAmmo = -512;
+    }
+
+    void Update()
+    {
+        if (grenadGui != oldAmmo)
+        {
+            if (showMags)
+            {
+                uiTextComponent.text = grenadGui.ToString();
+            }
+
+            // Recorded even when hidden, so the text waits for the next change.
+            oldAmmo = grenadGui;
+        }
+    }
+}

@@ -20,6 +20,7 @@ public class GrenadText : MonoBehaviour
     void OnEnable()
     {
         uiTextComponent = GetComponent<Text>();
+        uiTextComponent.color = textColor;
 
         // Sentinel so the first Update after enabling normally rewrites the label.
         oldAmmo = -512;

@@ -46,7 +46,7 @@ public static class GameHost
         for (int i = 0; i < Math.Round(seconds / frameTime); i++) Engine.RunFrame(frameTime);
     }
 
-    // wait:S runs S seconds of frames; a name of GameManager's buttons presses it
+    // wait:S runs S seconds of frames; the name of one of GameManager's buttons presses it
     static bool Step(string step)
     {
         if (step.StartsWith("wait:") && float.TryParse(step.Substring(5), NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
@@ -60,7 +60,9 @@ public static class GameHost
             Console.WriteLine(game == null ? $"no Game scene: {step} skipped" : $"unknown step {step}: skipped");
             return false;
         }
+        // pressed during a frame, as in the game
         button.Invoke(game, null);
+        Engine.RunFrame(frameTime);
         return true;
     }
 

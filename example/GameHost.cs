@@ -89,7 +89,8 @@ public static class GameHost
             FPSPlayer fpsPlayer = game.player.transform.Find("FPS Player").GetComponent<FPSPlayer>();
             IEnumerable<string> guns = weapons.weaponOrder.Skip(1).Where(w => w != null && w.GetComponent<WeaponBehavior>().haveWeapon).Select(w => w.name);
             Console.WriteLine($"   player: weapon {weapons.CurrentWeaponBehaviorComponent?.name}, has {string.Join(", ", guns)}, hit points {fpsPlayer.hitPoints}, auto fire {fpsPlayer.autoFire}");
-            Console.WriteLine($"   level objects: {LevelResources().Count} spawned, {LevelResources().Count(o => o != null)} standing");
+            List<GameObject> spawned = LevelResources();
+            Console.WriteLine($"   level objects: {spawned.Count} spawned, {spawned.Count(o => o != null)} standing");
         }
         Console.WriteLine($"   ads asked: {string.Join(", ", AdvertisementManager.instance.asked)}; music {(AudioClipFiles.instance.musicSource.isPlaying ? "playing" : "paused")}");
         Console.WriteLine($"   saved: LevelToPlay {PlayerPrefs.GetString(StaticKey.LevelToPlay, "none")}, LevelCompleteByUser {PlayerPrefs.GetInt(StaticKey.LevelCompleteByUser, 0)}, " +

@@ -419,7 +419,7 @@ public class GameManager : MonoBehaviour
         }
 
         // typing finished
-        StopAllCoroutines();
+        yield break;
     }
 
     // Continue Click

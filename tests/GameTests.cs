@@ -133,7 +133,8 @@ public class GameTests
     public void LevelCompleteAfterTwoSecondsSavesAndPays()
     {
         GameManager game = Start();
-        GameHost.RunSeconds(3);
+        // Pressed while the objective is still being typed
+        GameHost.RunSeconds(0.5f);
         game.LevelComplete();
         GameHost.RunSeconds(1.9f);
         Assert.False(game.levelCompleteScreen.activeSelf);

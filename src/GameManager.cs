@@ -728,8 +728,8 @@ public class GameManager : MonoBehaviour
         // save it.
         if (tmpNextLevel + 1 <= allLevels.gameObject.transform.childCount)
         {
-            // Save Level Completed User Base
-            PlayerPrefs.SetInt(StaticKey.LevelCompleteByUser, System.Convert.ToInt32(levelNo));
+            // Save Level Completed User Base, never below a later level completed before
+            PlayerPrefs.SetInt(StaticKey.LevelCompleteByUser, System.Math.Max(PlayerPrefs.GetInt(StaticKey.LevelCompleteByUser, 0), System.Convert.ToInt32(levelNo)));
         }
 
         // show level complete screen

@@ -144,6 +144,13 @@ public class GameTests
         AssertLevelOver(game);
         Assert.Equal(1, PlayerPrefs.GetInt(StaticKey.LevelCompleteByUser, 0));
         Assert.Equal(500, PlayerPrefs.GetInt(StaticKey.Cash, 0));
+
+        // A replay of an earlier level keeps a later level's completion
+        PlayerPrefs.SetInt(StaticKey.LevelCompleteByUser, 2);
+        SceneManager.LoadScene("Game");
+        GameHost.game.LevelComplete();
+        GameHost.RunSeconds(2.1f);
+        Assert.Equal(2, PlayerPrefs.GetInt(StaticKey.LevelCompleteByUser, 0));
     }
 
     [Fact]

@@ -33,10 +33,10 @@ public class GrenadText : MonoBehaviour
             if (showMags)
             {
                 uiTextComponent.text = grenadGui.ToString();
-            }
 
-            // Recorded even when hidden, so the text waits for the next change.
-            oldAmmo = grenadGui;
+                // Recorded only once written, so a change while hidden shows when showMags is on again.
+                oldAmmo = grenadGui;
+            }
         }
     }
 }

@@ -301,11 +301,13 @@ public class GameTests
         label.showMags = false;
         label.grenadGui = 5;
         Frame();
+        Assert.Equal("4", text.text);
         label.showMags = true;
         Frame();
-        Assert.Equal("4", text.text);
+        Assert.Equal("5", text.text);
 
         // Hidden and shown again with the game UI, it writes again
+        text.text = "";
         game.PauseGame();
         game.ResumeGame();
         Frame();

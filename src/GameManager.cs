@@ -446,7 +446,7 @@ public class GameManager : MonoBehaviour
 
         string tmpForMessage = GameData.instance.getSelectedLevelInformation(System.Convert.ToInt32(levelNo) - 1).getLevelDescription();
 
-        StopAllCoroutines();
+        StopCoroutine(printTextCoroutine);
         printTextCoroutine = StartCoroutine(typeMyMessage(tmpForMessage));
     }
 

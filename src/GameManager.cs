@@ -328,22 +328,22 @@ public class GameManager : MonoBehaviour
         // Gun pick up
         for (int i = 0; i < allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Gun").gameObject.transform.childCount; i++)
         {
-            var tmpHealthObj = Instantiate(m4Refrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Gun").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Gun").gameObject.transform.GetChild(i).gameObject.transform.rotation);
-            levelResources.Add(tmpHealthObj);
+            var tmpGunObj = Instantiate(m4Refrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Gun").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Gun").gameObject.transform.GetChild(i).gameObject.transform.rotation);
+            levelResources.Add(tmpGunObj);
         }
 
         // Ammo pick up
         for (int i = 0; i < allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Ammo").gameObject.transform.childCount; i++)
         {
-            var tmpHealthObj = Instantiate(ammoRefrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Ammo").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Ammo").gameObject.transform.GetChild(i).gameObject.transform.rotation);
-            levelResources.Add(tmpHealthObj);
+            var tmpAmmoObj = Instantiate(ammoRefrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Ammo").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Ammo").gameObject.transform.GetChild(i).gameObject.transform.rotation);
+            levelResources.Add(tmpAmmoObj);
         }
 
         // Grenade pick up
         for (int i = 0; i < allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Grenade").gameObject.transform.childCount; i++)
         {
-            var tmpHealthObj = Instantiate(grenadeRefrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Grenade").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Grenade").gameObject.transform.GetChild(i).gameObject.transform.rotation);
-            levelResources.Add(tmpHealthObj);
+            var tmpGrenadeObj = Instantiate(grenadeRefrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Grenade").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("PickUp").gameObject.transform.Find("Grenade").gameObject.transform.GetChild(i).gameObject.transform.rotation);
+            levelResources.Add(tmpGrenadeObj);
         }
 
 
@@ -352,16 +352,16 @@ public class GameManager : MonoBehaviour
         // Mines
         for (int i = 0; i < allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("Mine").gameObject.transform.childCount; i++)
         {
-            var tmpHealthObj = Instantiate(minefrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("Mine").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("Mine").gameObject.transform.GetChild(i).gameObject.transform.rotation);
-            levelResources.Add(tmpHealthObj);
+            var tmpMineObj = Instantiate(minefrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("Mine").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("Mine").gameObject.transform.GetChild(i).gameObject.transform.rotation);
+            levelResources.Add(tmpMineObj);
         }
 
 
         // Explosive barrel
         for (int i = 0; i < allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("ExplosiveBarrel").gameObject.transform.childCount; i++)
         {
-            var tmpHealthObj = Instantiate(explosiveBarrelRefrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("ExplosiveBarrel").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("ExplosiveBarrel").gameObject.transform.GetChild(i).gameObject.transform.rotation);
-            levelResources.Add(tmpHealthObj);
+            var tmpBarrelObj = Instantiate(explosiveBarrelRefrance, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("ExplosiveBarrel").gameObject.transform.GetChild(i).gameObject.transform.position, allLevels.gameObject.transform.GetChild(System.Convert.ToInt32(levelNo) - 1).gameObject.transform.Find("Objects").gameObject.transform.Find("ExplosiveBarrel").gameObject.transform.GetChild(i).gameObject.transform.rotation);
+            levelResources.Add(tmpBarrelObj);
         }
 
 

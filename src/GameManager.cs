@@ -398,14 +398,11 @@ public class GameManager : MonoBehaviour
         // set a empty layer for typing out message: makes easy to stop typig function
         levelDescriptionText.text = string.Empty;
 
-        // visible message string is now in the typing_out_message variable
-        string typing_out_message = _message;
-
         // iterate over every character of the message
-        for (int i = 0; i < typing_out_message.Length; i++)
+        for (int i = 0; i < _message.Length; i++)
         {
             // get every character of show message letter by letter
-            char typig_msg = typing_out_message[i];
+            char typig_msg = _message[i];
 
             // show that message to the empty string which is visible on the screen
             // concating the message after every iterate allow to tie out the message

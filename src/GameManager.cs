@@ -414,9 +414,6 @@ public class GameManager : MonoBehaviour
             // give some time to take pause for letter by letter type out
             yield return new WaitForSeconds(0.05f);
         }
-
-        // typing finished
-        yield break;
     }
 
     // Continue Click
